@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class bulletfiring : MonoBehaviour
+{
+    float InstantiationTimer2 = 0f;
+    [SerializeField]
+    private GameObject bullet;
+    [SerializeField]
+    private GameObject bulletpos;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+      
+            CreateBullets();
+        
+    }
+    void CreateBullets()
+    {
+
+
+        InstantiationTimer2 -= Time.deltaTime;
+        if (InstantiationTimer2 <= 0)
+        {
+            Instantiate(bullet, bulletpos.transform.position, bulletpos.transform.rotation);
+            InstantiationTimer2 = 0.1f;
+        }
+    }
+}
