@@ -165,6 +165,9 @@ public static class Play
         }).ToArray();
         var basicgun = Gun<bulletfiring, bullletmovement>("basicgun", player, "bullet", 0.2f, true);
         var advancegun = Gun<advancegunfiring, advancebulletmovement>("advancegun", player, "advancebullet", 0.6f, false);
+        var collision = player.AddComponent<playercollision>();
+        Set(collision, "basicgun", basicgun);
+        Set(collision, "advancegun", advancegun);
         game.bombarray = new[] { "blackbomb", "whitebomb", "redbomb" }.Select(n => Falling(n, "enemy", 6)).ToArray();
         Set(game, "blackbomb", game.bombarray[0]);
         Set(game, "whitebomb", game.bombarray[1]);

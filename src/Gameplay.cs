@@ -170,7 +170,12 @@ public class Gameplay : MonoBehaviour
         pausebtn.GetComponent<Button>().enabled=false;
         
         Gameover.SetActive(true);
-       
+        Explosion.SetActive(true);
+        if (score > highscore)
+        {
+            highscore = score;
+            PlayerPrefs.SetInt("highscore", highscore);
+        }
     }
     public void resume()
     {
