@@ -89,6 +89,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 0.02f;
+        public static float time => (float)Engine.time;
     }
 
     public static class Input
