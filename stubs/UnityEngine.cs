@@ -264,7 +264,7 @@ namespace UnityEngine
             }
             time += Time.deltaTime;
             Mouse();
-            var scripts = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(s => s.enabled).ToList();
+            var scripts = Objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(s => s.enabled).ToList();
             foreach (var script in scripts.Where(s => !s.started))
             {
                 script.started = true;
@@ -276,9 +276,10 @@ namespace UnityEngine
             }
             coroutines.Where(c => time >= c.at - 1e-6).ToList().ForEach(Step);
             Triggers();
-            var due = destroys.FindAll(d => d.at <= time + 1e-6);
-            destroys.RemoveAll(d => d.at <= time + 1e-6);
-            due.ForEach(d => Remove(d.obj));
+            Predicate<(GameObject obj, double at)> due = d => d.at <= time + 1e-6;
+            var gone = destroys.FindAll(due);
+            destroys.RemoveAll(due);
+            gone.ForEach(d => Remove(d.obj));
         }
 
         internal static void Step(Coroutine c)
@@ -294,7 +295,7 @@ namespace UnityEngine
             if (o == null || o.destroyed) return;
             o.destroyed = true;
             objects.Remove(o);
-            o.transform.children.ToList().ForEach(c => Remove(c.gameObject));
+            o.transform.children.ForEach(c => Remove(c.gameObject));
         }
 
         static void Mouse()
@@ -319,7 +320,7 @@ namespace UnityEngine
         /// <summary>OnTriggerEnter, once, when two colliders (boxes of position and localScale) start to overlap.</summary>
         static void Triggers()
         {
-            var colliders = objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Collider>()).Where(c => c != null).ToList();
+            var colliders = Objects.Select(o => o.GetComponent<Collider>()).Where(c => c != null).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
