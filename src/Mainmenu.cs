@@ -7,10 +7,10 @@ using UnityEngine.UI;
 
 public class Mainmenu : MonoBehaviour
 {
-    private string[] array = new string[6] {"char1", "char2", "char3", "char4", "char5", "char6"};
-    private string currentpizza;
-    private float nextpizza;
-    private float prevpizza;
+    private string[] charnames = new string[6] {"char1", "char2", "char3", "char4", "char5", "char6"};
+    private string currentchar;
+    private float nextchar;
+    private float prevchar;
     private int index;
     private int counterprev;
     private float gonext;
@@ -65,9 +65,9 @@ public class Mainmenu : MonoBehaviour
     void Start()
     {
         StartCoroutine(startmainmenu());
-        currentpizza = array[0];
+        currentchar = charnames[0];
         highscore.GetComponent<Text>().text = "Best :" + PlayerPrefs.GetInt("highscore");
-        highscoremain.GetComponent<Text>().text = "Best :" + PlayerPrefs.GetInt("highscore");;
+        highscoremain.GetComponent<Text>().text = "Best :" + PlayerPrefs.GetInt("highscore");
         // Marks entries 1 to N as unlocked, where N is the saved "unlock" count. Entry 0 is
         // skipped because character 1 needs no unlock. Since the array holds six entries, N must
         // stay at or below 5.
@@ -88,7 +88,7 @@ public class Mainmenu : MonoBehaviour
         yield return new WaitForSeconds(1);
         mainmenuthings[0].SetActive(true);
         mainmenuthings[1].SetActive(true);
-        yield return new WaitForSeconds((float) 0.5);
+        yield return new WaitForSeconds(0.5f);
         mainmenuthings[2].SetActive(true);
     }
 
@@ -117,7 +117,7 @@ public class Mainmenu : MonoBehaviour
             "easetype", iTween.EaseType.linear));
         counter++;
         index++;
-        currentpizza = array[index];
+        currentchar = charnames[index];
         checkhandles();
     }
 
@@ -137,7 +137,7 @@ public class Mainmenu : MonoBehaviour
             "speed", 200f,
             "easetype", iTween.EaseType.linear));
         index--;
-        currentpizza = array[index];
+        currentchar = charnames[index];
         counterprev++;
         gonext = goback;
         goback += 95;
@@ -232,29 +232,29 @@ public class Mainmenu : MonoBehaviour
     /// </summary>
     public void checkhandles()
     {
-        if (currentpizza.Equals("char2"))
+        if (currentchar.Equals("char2"))
         {
 
             unlockat.GetComponent<Text>().text = "Unlock at Score : " + unlock[1];
         }
-        else if (currentpizza.Equals("char3"))
+        else if (currentchar.Equals("char3"))
         {
             unlockat.GetComponent<Text>().text = "Unlock at Score : " + unlock[2];
         }
 
-        if (currentpizza.Equals("char4"))
+        if (currentchar.Equals("char4"))
         {
             unlockat.GetComponent<Text>().text = "Unlock at Score : " + unlock[3];
         }
-        if (currentpizza.Equals("char5"))
+        if (currentchar.Equals("char5"))
         {
             unlockat.GetComponent<Text>().text = "Unlock at Score : " + unlock[4];
         }
-        if (currentpizza.Equals("char6"))
+        if (currentchar.Equals("char6"))
         {
             nextbutton.GetComponent<Button>().enabled = false;
             unlockat.GetComponent<Text>().text = "Unlock at Score : " + unlock[5];
-        } else if (currentpizza.Equals("char1"))
+        } else if (currentchar.Equals("char1"))
         {
             prevbutton.GetComponent<Button>().enabled = false;
             unlockat.GetComponent<Text>().text = String.Empty;
