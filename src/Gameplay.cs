@@ -36,13 +36,13 @@ public class Gameplay : MonoBehaviour
     private GameObject whitebomb;
     [SerializeField]
     private GameObject redbomb;
-    private float[] positions2 = new float[9] { 1, 2, 3, 4, 5, 6, 7, 8, 9 };
-    private int randomly;
+    private float[] spawnpositions = new float[9] { 1, 2, 3, 4, 5, 6, 7, 8, 9 };
+    private int randomposition;
     private int evenodd;
-    private int randomlybomb;
+    private int randombomb;
     float InstantiationTimer = 2f;
-    float bombintensity = 2f;
-    float InstantiationTimer2 = 5;
+    float bombinterval = 2f;
+    float GiftInstantiationTimer = 5;
     float left;
     float right;
     public static int score = 0;
@@ -62,10 +62,8 @@ public class Gameplay : MonoBehaviour
 
         Vector3 objectSize = characters[selectedchar - 1].GetComponent<Renderer>().bounds.size;
         float objectDistanceZPos = (characters[selectedchar - 1].transform.position - Camera.main.transform.position).z;
-        float minimumXPosInWorldPoint = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, objectDistanceZPos)).x + objectSize.x / 2;
-        float maximumXPosInWorldPoint = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, objectDistanceZPos)).x - objectSize.x / 2;
-        left = minimumXPosInWorldPoint;
-        right = maximumXPosInWorldPoint;
+        left = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, objectDistanceZPos)).x + objectSize.x / 2;
+        right = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, objectDistanceZPos)).x - objectSize.x / 2;
     }
    
     // Update is called once per frame
@@ -89,37 +87,37 @@ public class Gameplay : MonoBehaviour
         {
             for (int i = 0; i < 8; i++)
             {
-                positions2[i] = Random.Range(left, right);
+                spawnpositions[i] = Random.Range(left, right);
             }
-            randomly = Random.Range(0, 8);
-            randomlybomb = Random.Range(0, 3);
+            randomposition = Random.Range(0, 8);
+            randombomb = Random.Range(0, 3);
             
-                Instantiate(bombarray[0], new Vector3(positions2[randomly], 5.41f, 0), Quaternion.identity);
+                Instantiate(bombarray[0], new Vector3(spawnpositions[randomposition], 5.41f, 0), Quaternion.identity);
             
             
 
-            InstantiationTimer = bombintensity;
+            InstantiationTimer = bombinterval;
         }
     }
     void CreateGifts()
     {
 
 
-        InstantiationTimer2 -= Time.deltaTime;
-        if (InstantiationTimer2 <= 0)
+        GiftInstantiationTimer -= Time.deltaTime;
+        if (GiftInstantiationTimer <= 0)
         {
             for (int i = 0; i < 8; i++)
             {
-                positions2[i] = Random.Range(left, right);
+                spawnpositions[i] = Random.Range(left, right);
             }
-            randomly = Random.Range(0, 8);
-            randomlybomb = Random.Range(0, 2);
+            randomposition = Random.Range(0, 8);
+            randombomb = Random.Range(0, 2);
 
-            Instantiate(gift, new Vector3(positions2[randomly], 5.41f, 0), Quaternion.identity);
+            Instantiate(gift, new Vector3(spawnpositions[randomposition], 5.41f, 0), Quaternion.identity);
 
 
 
-            InstantiationTimer2 = 20f;
+            GiftInstantiationTimer = 20f;
         }
     }
 
@@ -137,7 +135,7 @@ public class Gameplay : MonoBehaviour
     {
         score = 0;
         Gameover.SetActive(false);
-        bombintensity = 1.5f;
+        bombinterval = 1.5f;
         
          for (int a = 0; a < 3; a++)
          {
@@ -189,7 +187,7 @@ public class Gameplay : MonoBehaviour
         }
         pause = false;
         Pausegame.SetActive(false);
-        bombintensity = 1.5f;
+        bombinterval = 1.5f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 6f;
@@ -197,7 +195,7 @@ public class Gameplay : MonoBehaviour
     }
     IEnumerator speedincreaser()
     {
-        bombintensity = 1.5f;
+        bombinterval = 1.5f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 6f;
@@ -205,7 +203,7 @@ public class Gameplay : MonoBehaviour
        
         yield return new WaitForSeconds(5f);
      
-        bombintensity = 1.5f;
+        bombinterval = 1.5f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 7f;
@@ -213,7 +211,7 @@ public class Gameplay : MonoBehaviour
        
         yield return new WaitForSeconds(5f);
        
-        bombintensity = 1.4f;
+        bombinterval = 1.4f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 8f;
@@ -221,7 +219,7 @@ public class Gameplay : MonoBehaviour
        
         yield return new WaitForSeconds(5f);
       
-        bombintensity = 1.3f;
+        bombinterval = 1.3f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 9f;
@@ -229,7 +227,7 @@ public class Gameplay : MonoBehaviour
        
         yield return new WaitForSeconds(5f);
      
-        bombintensity = 1.2f;
+        bombinterval = 1.2f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 10f;
@@ -237,7 +235,7 @@ public class Gameplay : MonoBehaviour
        
         yield return new WaitForSeconds(5f);
       
-        bombintensity = 1.1f;
+        bombinterval = 1.1f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 11f;
@@ -245,7 +243,7 @@ public class Gameplay : MonoBehaviour
         
         yield return new WaitForSeconds(5f);
        
-        bombintensity = 1f;
+        bombinterval = 1f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 13f;
@@ -253,7 +251,7 @@ public class Gameplay : MonoBehaviour
         
         yield return new WaitForSeconds(5f);
        
-        bombintensity = 0.9f;
+        bombinterval = 0.9f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 14f;
@@ -261,7 +259,7 @@ public class Gameplay : MonoBehaviour
       
         yield return new WaitForSeconds(5f);
       
-        bombintensity = 0.8f;
+        bombinterval = 0.8f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 15f;
@@ -269,7 +267,7 @@ public class Gameplay : MonoBehaviour
       
         yield return new WaitForSeconds(5f);
       
-        bombintensity = 0.7f;
+        bombinterval = 0.7f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 16f;
@@ -277,7 +275,7 @@ public class Gameplay : MonoBehaviour
        
         yield return new WaitForSeconds(5f);
       
-        bombintensity = 0.5f;
+        bombinterval = 0.5f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 17f;
@@ -285,7 +283,7 @@ public class Gameplay : MonoBehaviour
        
         yield return new WaitForSeconds(5f);
       
-        bombintensity = 0.4f;
+        bombinterval = 0.4f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 18f;
@@ -293,7 +291,7 @@ public class Gameplay : MonoBehaviour
        
         yield return new WaitForSeconds(5f);
    
-        bombintensity = 0.4f;
+        bombinterval = 0.4f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 19f;
@@ -301,7 +299,7 @@ public class Gameplay : MonoBehaviour
       
         yield return new WaitForSeconds(5f);
        
-        bombintensity = 0.4f;
+        bombinterval = 0.4f;
         for (int a = 0; a < 3; a++)
         {
             bombarray[a].GetComponent<bombmovement>().speed = 20f;
