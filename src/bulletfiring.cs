@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class bulletfiring : MonoBehaviour
 {
-    float InstantiationTimer2 = 0f;
+    float InstantiationTimer = 0f;
     [SerializeField]
     private GameObject bullet;
     [SerializeField]
@@ -24,11 +24,11 @@ public class bulletfiring : MonoBehaviour
     {
 
 
-        InstantiationTimer2 -= Time.deltaTime;
-        if (InstantiationTimer2 <= 0)
+        InstantiationTimer -= Time.deltaTime;
+        if (InstantiationTimer <= 0)
         {
             Instantiate(bullet, bulletpos.transform.position, bulletpos.transform.rotation);
-            InstantiationTimer2 = 0.1f;
+            InstantiationTimer = 0.1f;
         }
     }
 }
