@@ -68,7 +68,7 @@ public class Mainmenu : MonoBehaviour
         currentchar = charnames[0];
         highscore.GetComponent<Text>().text = "Best :" + PlayerPrefs.GetInt("highscore");
         highscoremain.GetComponent<Text>().text = "Best :" + PlayerPrefs.GetInt("highscore");
-        // Marks entries 1 to N as unlocked, where N is the saved "unlock" count. Entry 0 is
+        // Marks entries 1 to N as unlocked, where N is the saved "unlock" value. Entry 0 is
         // skipped because character 1 needs no unlock. Since the array holds six entries, N must
         // stay at or below 5.
         for (int i = 1; i <= PlayerPrefs.GetInt("unlock"); i++)
@@ -164,17 +164,20 @@ public class Mainmenu : MonoBehaviour
             if (PlayerPrefs.GetInt("highscore") >= Int32.Parse(unlock[character - 1]))
             {
                 GameManager.Instance.character = character;
-                // Clears the previous highlight first so only one entry shows the selected sprite.
+                // Clears the previous highlight first so only one entry shows the selected sprite, and
+                // lets that entry be pressed again.
                 for (int i = 0; i < 6; i++)
                 {
                     if (charactersunlock[i].GetComponent<Image>().sprite == selected)
                     {
                         charactersunlock[i].GetComponent<Image>().sprite = unlocksprite;
+                        charactersunlock[i].GetComponent<Button>().enabled = true;
                     }
                 }
                 charactersunlock[character-1].GetComponent<Image>().sprite = selected;
                 charshow.GetComponent<Image>().sprite = sprites[character - 1];
-                // Disabling the button stops repeated presses on the character just chosen.
+                // Disabling the button stops repeated presses on the character just chosen, until
+                // another is chosen.
                 charactersunlock[character - 1].GetComponent<Button>().enabled = false;
                 unlockedcheck[character - 1] = true;
             }
@@ -198,9 +201,9 @@ public class Mainmenu : MonoBehaviour
                 charshow.GetComponent<Image>().sprite = sprites[character - 1];
                 charactersunlock[character - 1].GetComponent<Button>().enabled = false;
                 unlockedcheck[character - 1] = true;
-                // The running total is saved under "unlock", which Start reads to restore unlocked
-                // entries.
-                unlockplayerpref++;
+                // The furthest card unlocked is saved under "unlock", which Start reads to restore the
+                // entries up to it; an earlier session's value is never lowered.
+                unlockplayerpref = Math.Max(PlayerPrefs.GetInt("unlock"), character - 1);
                 PlayerPrefs.SetInt("unlock",unlockplayerpref);
                     
             }
