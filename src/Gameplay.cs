@@ -92,7 +92,7 @@ public class Gameplay : MonoBehaviour
             randomposition = Random.Range(0, 8);
             randombomb = Random.Range(0, 3);
             
-                Instantiate(bombarray[0], new Vector3(spawnpositions[randomposition], 5.41f, 0), Quaternion.identity);
+                Instantiate(bombarray[randombomb], new Vector3(spawnpositions[randomposition], 5.41f, 0), Quaternion.identity);
             
             
 
@@ -187,11 +187,6 @@ public class Gameplay : MonoBehaviour
         }
         pause = false;
         Pausegame.SetActive(false);
-        bombinterval = 1.5f;
-        for (int a = 0; a < 3; a++)
-        {
-            bombarray[a].GetComponent<bombmovement>().speed = 6f;
-        }
     }
     IEnumerator speedincreaser()
     {
