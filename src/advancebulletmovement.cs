@@ -32,6 +32,7 @@ public class advancebulletmovement : MonoBehaviour
 
             Explosion.SetActive(true);
             Gameplay.score = Gameplay.score + 5;
+            this.gameObject.GetComponent<Collider>().enabled = false;
             Destroy(this.gameObject, 0.5f);
             Destroy(other.gameObject, 0f);
         }

@@ -16,9 +16,9 @@ public class bulletfiring : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-      
+        if (Gameplay.pause == false) {
             CreateBullets();
-        
+        }
     }
     void CreateBullets()
     {

@@ -35,6 +35,7 @@ public class bullletmovement : MonoBehaviour
                 GameObject.Find("destroysound").GetComponent<AudioSource>().Play();
             }
             Gameplay.score = Gameplay.score + 5;
+            this.gameObject.GetComponent<Collider>().enabled = false;
                 Destroy(this.gameObject, 0.5f);
                 Destroy(other.gameObject, 0f);
             }

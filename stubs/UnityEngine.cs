@@ -185,7 +185,10 @@ namespace UnityEngine
         public static void print(object message) => Console.WriteLine(message);
     }
 
-    public class Collider : Component { }
+    public class Collider : Component
+    {
+        public bool enabled = true;
+    }
 
     public struct Bounds
     {
@@ -320,7 +323,7 @@ namespace UnityEngine
         /// <summary>OnTriggerEnter, once, when two colliders (boxes of position and localScale) start to overlap.</summary>
         static void Triggers()
         {
-            var colliders = Objects.Select(o => o.GetComponent<Collider>()).Where(c => c != null).ToList();
+            var colliders = Objects.Select(o => o.GetComponent<Collider>()).Where(c => c != null && c.enabled).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
