@@ -41,10 +41,12 @@ public class GameTests
         for (int i = 0; i < seconds / Time.deltaTime && !condition(); i++) Engine.Frame();
     }
 
+    /// <summary>Waits for an object of this name or tag.</summary>
     static GameObject WaitFor(string name)
     {
-        Until(() => Find(name) != null, 10);
-        return Find(name);
+        Func<GameObject> find = () => Engine.Objects.FirstOrDefault(o => o.name == name || o.tag == name);
+        Until(() => find() != null, 10);
+        return find();
     }
 
     static void DragTo(float x) =>
@@ -75,7 +77,7 @@ public class GameTests
     /// <summary>Moves the player so that the next bomb passes beside the gun's line of fire but on the player.</summary>
     static void LetABombHitThePlayer()
     {
-        var x = WaitFor("blackbomb(Clone)").transform.position.x;
+        var x = WaitFor("enemy").transform.position.x;
         DragTo(x > 0 ? x - 0.6f : x + 0.6f);
         Until(() => Find("gameover") != null, 3);
     }
@@ -127,6 +129,7 @@ public class GameTests
         Do("click select2", "click select3");
         Assert.Equal("unlocked", SpriteOf("unlock2"));
         Assert.Equal("selected", SpriteOf("unlock3"));
+        Assert.True(Enabled("unlock2"));
         Assert.Equal("char3", SpriteOf("charshow"));
         Do("click back", "click play");
         Assert.NotNull(Find("char3"));
@@ -138,10 +141,13 @@ public class GameTests
     {
         PlayerPrefs.SetInt("highscore", 400);
         Play.Start();
-        Do("wait 2.5", "click characters", "click unlock5", "click unlock4", "click unlock2");
+        Do("wait 2.5", "click characters", "click unlock5", "click unlock2", "click unlock3");
         Assert.Equal("locked", SpriteOf("unlock5"));
-        Assert.Equal("unlocked", SpriteOf("unlock4"));
+        Assert.Equal("unlocked", SpriteOf("unlock3"));
         Assert.Equal(2, PlayerPrefs.GetInt("unlock"));
+        Play.Start();
+        Do("wait 2.5", "click characters", "click unlock4");
+        Assert.Equal(3, PlayerPrefs.GetInt("unlock"));
     }
 
     [Fact]
@@ -183,7 +189,7 @@ public class GameTests
         PlayerPrefs.SetInt("highscore", 50);
         StartRound();
         Assert.NotNull(Find("char1"));
-        Assert.InRange(WaitFor("blackbomb(Clone)").transform.position.x, -2.3125f, 2.3125f);
+        Assert.InRange(WaitFor("enemy").transform.position.x, -2.3125f, 2.3125f);
         Assert.Equal("Score :" + Gameplay.score + "/50", TextOf("score"));
         Aim(() => Find("gift(Clone)") != null);
         var gift = Find("gift(Clone)");
@@ -198,7 +204,10 @@ public class GameTests
         StartRound();
         var bomb = Find("Gameplay").GetComponent<Gameplay>().bombarray[0].GetComponent<bombmovement>();
         Assert.Equal(6, bomb.speed);
-        Do("wait 5");
+        var time = Time.time;
+        Aim(() => bomb.speed == 7);
+        Assert.Equal(5, Time.time - time, 1);
+        Do("click pause", "click resume");
         Assert.Equal(7, bomb.speed);
         Do("wait 5");
         Assert.Equal(8, bomb.speed);
@@ -242,7 +251,7 @@ public class GameTests
     public void BombsFallAtTheirSpeedStopWhilePausedAndGoAfterThreeSeconds()
     {
         StartRound();
-        var bomb = WaitFor("blackbomb(Clone)");
+        var bomb = WaitFor("enemy");
         DragTo(bomb.transform.position.x > 0 ? -3 : 3);
         var y = bomb.transform.position.y;
         Do("wait 0.5");
@@ -262,11 +271,11 @@ public class GameTests
         Assert.NotNull(Find("pausepanel"));
         Assert.False(Playing("basicgun"));
         Do("wait 3");
-        Assert.Null(Find("blackbomb(Clone)"));
+        Assert.DoesNotContain(Engine.Objects, o => o.tag == "enemy");
         Do("click resume");
         Assert.Null(Find("pausepanel"));
         Assert.True(Playing("basicgun"));
-        Assert.NotNull(WaitFor("blackbomb(Clone)"));
+        Assert.NotNull(WaitFor("enemy"));
     }
 
     [Fact]
@@ -355,7 +364,7 @@ public class GameTests
     public void ABombTouchingThePlayerWhilePausedEndsNothing()
     {
         StartRound();
-        var bomb = WaitFor("blackbomb(Clone)");
+        var bomb = WaitFor("enemy");
         DragTo(bomb.transform.position.x > 0 ? -3 : 3);
         Until(() => bomb.transform.position.y < -4, 2);
         Do("click pause");
